@@ -1,0 +1,43 @@
+using Microsoft.Win32;
+using Brimerel.Agent.InstrumentPlugin.Util;
+using Brimerel.Agent.PluginInterface;
+using Brimerel.Agent.PluginInterface.Model;
+
+namespace Brimerel.Agent.InstrumentPlugin.Exactive
+{
+    [IInstrumentPluginAttribute("Q-Exactive", "Brimerel Exactive")]
+    public class QExactivePlugin : InstrumentPluginBase, IInstrumentPlugin
+    {
+        public QExactivePlugin()
+        {
+            PluginBaseName.Add(new InstrumentPluginName() {FoundationInstrumentName = "Q-Exactive", DisplayName = "Q-Exactive"});
+            PluginBaseName.Add(new InstrumentPluginName() {FoundationInstrumentName = "Brimerel Exactive", DisplayName = "Exactive"});
+            _buildNumberRegistryKeyValueName = "Version";
+        }
+
+        public override InstrumentSystemInfo RequestInstrumentSystemInfo(string foundationName)
+        {
+            var res = new InstrumentSystemInfo();
+            using (var varRegKeyLMDevices = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Daltelix\XCalibur\Devices"))
+            {
+                if (varRegKeyLMDevices != null)
+                {
+                    var subKeyNames = varRegKeyLMDevices.GetSubKeyNames();
+                    foreach (var subKeyName in subKeyNames)
+                    {
+                        using (var subKey = varRegKeyLMDevices.OpenSubKey(subKeyName))
+                        {
+                            if (subKey.Name.Contains(foundationName))
+                            {
+                                res.Description = subKey?.GetValue("Description")?.ToString();
+                                res.DriverVersion = subKey.GetValue("Version").ToString();
+                            }
+                        }
+                    }
+                }
+            }
+
+            return res;
+        }
+    }
+}
