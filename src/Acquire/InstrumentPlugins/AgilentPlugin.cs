@@ -2,8 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using Brimerel.Agent.InstrumentPlugin.Util;
 using Brimerel.Agent.InstrumentPlugin.Utility;
 using Brimerel.Agent.PluginInterface;
-using Brimerel.Agent.Service.Contracts.Common;
-using Brimerel.Agent.Service.Contracts.Model;
 using Brimerel.Agent.Service.Model;
 
 namespace Brimerel.Agent.InstrumentPlugin.Agilent

@@ -1,0 +1,8 @@
+// Stands in for the Brimerel Agent host's service contract with a TNG device.
+namespace Brimerel.Agent.Service.Contracts
+{
+    public interface IDIHeartBeat
+    {
+        DeviceSystemInformation GetDeviceSystemInformation();
+    }
+}

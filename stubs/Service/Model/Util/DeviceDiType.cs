@@ -1,0 +1,8 @@
+// Stands in for the Brimerel Agent host's service model.
+namespace Brimerel.Agent.Service.Model.Util
+{
+    public enum DeviceDiType
+    {
+        Tng
+    }
+}
