@@ -1,4 +1,4 @@
-// Stands in for the Brimerel Agent host's plug-in services: the shared notifier, and each config type as an XML file in one folder.
+// Stands in for the Brimerel Agent host's plug-in services: the shared notifier, and each config type as an XML file in one folder, read and written one at a time.
 using System.IO;
 using System.Xml.Serialization;
 using Brimerel.Agent.PluginInterface;
@@ -8,6 +8,7 @@ namespace Brimerel.Agent.Host
     public class PluginServices : IPluginServices
     {
         private readonly string _configFolder;
+        private readonly object _configLock = new object();
 
         public PluginServices(string configFolder)
         {
@@ -19,23 +20,29 @@ namespace Brimerel.Agent.Host
         public T LoadConfig<T>() where T : new()
         {
             var path = ConfigPath<T>();
-            if (!File.Exists(path))
+            lock (_configLock)
             {
-                return new T();
-            }
+                if (!File.Exists(path))
+                {
+                    return new T();
+                }
 
-            using (var stream = File.OpenRead(path))
-            {
-                return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+                using (var stream = File.OpenRead(path))
+                {
+                    return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+                }
             }
         }
 
         public void SaveConfig<T>(T config)
         {
             Directory.CreateDirectory(_configFolder);
-            using (var stream = File.Create(ConfigPath<T>()))
+            lock (_configLock)
             {
-                new XmlSerializer(typeof(T)).Serialize(stream, config);
+                using (var stream = File.Create(ConfigPath<T>()))
+                {
+                    new XmlSerializer(typeof(T)).Serialize(stream, config);
+                }
             }
         }
 

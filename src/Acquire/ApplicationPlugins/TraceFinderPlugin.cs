@@ -36,7 +36,7 @@ namespace Brimerel.Agent.InstrumentPlugin.ApplicationPlugins.TraceFinder
                 {
                     foreach (string subkey in rkey.GetSubKeyNames())
                     {
-                        if (subkey.StartsWith("TraceFinder"))
+                        if (subkey.StartsWith("TraceFinder", StringComparison.OrdinalIgnoreCase))
                         {
                             layeredAppVersion.AppDetail = layeredAppVersion.AppDetail + subkey + ",";
                         }

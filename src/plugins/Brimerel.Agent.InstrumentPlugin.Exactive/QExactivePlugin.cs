@@ -8,11 +8,25 @@ namespace Brimerel.Agent.InstrumentPlugin.Exactive
     [IInstrumentPluginAttribute("Q-Exactive", "Brimerel Exactive")]
     public class QExactivePlugin : InstrumentPluginBase, IInstrumentPlugin
     {
+        private QExactiveWatcher _qExactiveWatcher;
+
         public QExactivePlugin()
         {
             PluginBaseName.Add(new InstrumentPluginName() {FoundationInstrumentName = "Q-Exactive", DisplayName = "Q-Exactive"});
             PluginBaseName.Add(new InstrumentPluginName() {FoundationInstrumentName = "Brimerel Exactive", DisplayName = "Exactive"});
             _buildNumberRegistryKeyValueName = "Version";
+        }
+
+        public override void Startup(IPluginServices services)
+        {
+            base.Startup(services);
+            _qExactiveWatcher = new QExactiveWatcher();
+            _qExactiveWatcher.StartWatch(services);
+        }
+
+        public override void Shutdown()
+        {
+            _qExactiveWatcher?.StopWatching();
         }
 
         public override InstrumentSystemInfo RequestInstrumentSystemInfo(string foundationName)
@@ -27,7 +41,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Exactive
                     {
                         using (var subKey = varRegKeyLMDevices.OpenSubKey(subKeyName))
                         {
-                            if (subKey.Name.Contains(foundationName))
+                            if (subKey.Name.IndexOf(foundationName, System.StringComparison.OrdinalIgnoreCase) >= 0)
                             {
                                 res.Description = subKey?.GetValue("Description")?.ToString();
                                 res.DriverVersion = subKey.GetValue("Version").ToString();
