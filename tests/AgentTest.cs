@@ -59,7 +59,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Tests
         ///   writes the file into it again under a new name each time: a watcher starts in the background and sees
         ///   only what is written after, and it parses each file once.
         /// </summary>
-        protected void WaitForNotification(string text, string folder = null, string fileName = null, string content = "")
+        protected void WaitForNotification(string text, string folder = null, string fileName = null, string content = null)
         {
             var deadline = DateTime.UtcNow.AddSeconds(10);
             lock (_messages)

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Brimerel.Agent.InstrumentPlugin.ApplicationPlugins.TraceFinder;
 using Microsoft.Win32;
 using Xunit;
@@ -40,7 +41,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Tests
             File.Copy("/bin/sleep", program);
             using (var process = Process.Start(program, "30"))
             {
-                Assert.True(plugin.IsRunning().IsRunning);
+                Assert.True(SpinWait.SpinUntil(() => plugin.IsRunning().IsRunning, TimeSpan.FromSeconds(10)));
                 process.Kill();
             }
         }
