@@ -8,6 +8,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Tests
     public class QExactivePluginTests : AgentTest
     {
         private const string LogFolder = @"C:\Xcalibur\System\Exactive\log";
+        private const string VacuumLog = "Time\tA\tB\tVacuum\n1\t2\t3\t4e-9\n";
 
         [Fact]
         public void SystemInfoComesFromTheMatchingDeviceKey()
@@ -29,13 +30,13 @@ namespace Brimerel.Agent.InstrumentPlugin.Tests
             var plugin = new QExactivePlugin();
             plugin.Startup(Services);
 
-            WaitForNotification("Sending metricType 'vacuum1HVmbar' to Endurance API. 2 of 2", LogFolder, "vacuum.log", "Time\tA\tB\tVacuum\n1\t2\t3\t4e-9\n");
+            WaitForNotification("Sending metricType 'vacuum1HVmbar' to Endurance API. 2 of 2", LogFolder, "vacuum.log", VacuumLog);
             var config = Services.LoadConfig<FileWatcherConfig>();
             Assert.Equal(new[] { ".log", ".csv", ".txt" }, config.Parsers.ConvertAll(p => p.FileExtension));
 
             config.Parsers[0].DelimitedConfig.MetricType = "vacuumFromConfig";
             Services.SaveConfig(config);
-            WaitForNotification("Sending metricType 'vacuumFromConfig'", LogFolder, "again.log", "Time\tA\tB\tVacuum\n1\t2\t3\t4e-9\n");
+            WaitForNotification("Sending metricType 'vacuumFromConfig'", LogFolder, "again.log", VacuumLog);
             plugin.Shutdown();
         }
 
