@@ -22,6 +22,9 @@ namespace Brimerel.Agent.InstrumentPlugin.Tests
             Assert.Equal("3.1.279", plugin.InstrumentVersion);
             Assert.Equal("3.1.279", info.DriverVersion);
             Assert.Equal("InstID:80001", info.SerialNumber);
+
+            SetValue(Devices + "ISQ", "InstId", "70007");
+            Assert.Equal("InstID:70007", plugin.RequestInstrumentSystemInfo("ISQ").SerialNumber);
         }
 
         [Fact]
@@ -38,6 +41,17 @@ namespace Brimerel.Agent.InstrumentPlugin.Tests
 
             File.WriteAllText(Path.Combine(TuneFolder, "AutoTune_EI_latest.tsq8tuneres"), "");
             Assert.Equal("Tune file found, but unable to parse tune date from file name. File name: AutoTune_EI_latest.tsq8tuneres", plugin.GetTuneInfo().Message);
+        }
+
+        [Fact]
+        public void IsqTuneDateComesFromTheIsqFolderWhenOnlyAnIsqIsInstalled()
+        {
+            const string isqTuneFolder = @"C:\Users\Public\Documents\BrimerelISQ\TuneResults";
+            SetValue(Devices + "ISQ", "BuildNumber", "2.0.100");
+            Directory.CreateDirectory(isqTuneFolder);
+            File.WriteAllText(Path.Combine(isqTuneFolder, "AutoTune_EI_2026-11-02-10-00-00.isqtuneres"), "");
+
+            Assert.Equal(new DateTime(2026, 11, 2, 10, 0, 0), new Kalia_Tsq8000Plugin().GetTuneInfo().LastTuneDate);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Kalia
             res.FirmwareVersion = null;
             res.DriverVersion = GetDriverVersionFromRegistry();
 
-            var serialNumber = RegHelper.GetRegKeyValue(@"SOFTWARE\Wow6432Node\Daltelix\XCalibur\Devices\" + PluginBaseName[0].FoundationInstrumentName, "InstId");
+            var serialNumber = RegHelper.GetRegKeyValue(@"SOFTWARE\Wow6432Node\Daltelix\XCalibur\Devices\" + (foundationName ?? PluginBaseName[0].FoundationInstrumentName), "InstId");
             if (!string.IsNullOrWhiteSpace(serialNumber))
             {
                 res.SerialNumber = "InstID:" + serialNumber;
@@ -52,7 +52,9 @@ namespace Brimerel.Agent.InstrumentPlugin.Kalia
                 return null;
             }
 
-            var isTsq8 = (PluginBaseName[0].FoundationInstrumentName == "TSQ8");
+            // the TSQ8's tunes unless only an ISQ is installed, as for the version
+            var isTsq8 = RegHelper.GetRegKeyValue(@"SOFTWARE\Wow6432Node\Daltelix\XCalibur\Devices\TSQ8", BuildNumberRegistryKeyValueName) != null
+                || RegHelper.GetRegKeyValue(@"SOFTWARE\Wow6432Node\Daltelix\XCalibur\Devices\ISQ", BuildNumberRegistryKeyValueName) == null;
 
             var res = new TuneInfo();
 
