@@ -54,6 +54,22 @@ namespace Brimerel.Agent.InstrumentPlugin.Tests
         }
 
         [Fact]
+        public void FileThatFailedToParseIsParsedWhenWrittenAgain()
+        {
+            Directory.CreateDirectory(LogFolder);
+            var plugin = new QExactivePlugin();
+            plugin.Startup(Services);
+            WaitForNotification("Finished parsing log file", LogFolder, "vacuum.log", VacuumLog);
+
+            var growingLog = Path.Combine(LogFolder, "growing.log");
+            File.WriteAllText(growingLog, "Time\tA\tB\tVacuum\n1\t2");
+            WaitForNotification("Index was outside the bounds of the array");
+            File.WriteAllText(growingLog, VacuumLog);
+            WaitForNotification("Finished parsing log file growing.log");
+            plugin.Shutdown();
+        }
+
+        [Fact]
         public void MissingLogFolderIsReported()
         {
             var plugin = new QExactivePlugin();

@@ -99,12 +99,22 @@ namespace Brimerel.Agent.InstrumentPlugin.Utility
                     }
                     else
                     {
+                        lock (_fileProcessedLock)
+                        {
+                            _filedProcessed.Remove(e.FullPath);
+                        }
+
                         var msgwithreason = "Did not parse log file " + e.Name + ", reason:" + failureReason;
                         PluginProgressNotifier.Instance.RaiseNotify(EventSource, msgwithreason, new Exception(msgwithreason));
                     }
                 }
                 catch (Exception ex)
                 {
+                    lock (_fileProcessedLock)
+                    {
+                        _filedProcessed.Remove(e.FullPath);
+                    }
+
                     PluginProgressNotifier.Instance.RaiseNotify(
                         EventSource,
                         ex.Message,
