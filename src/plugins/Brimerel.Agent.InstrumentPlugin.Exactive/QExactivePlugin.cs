@@ -32,14 +32,14 @@ namespace Brimerel.Agent.InstrumentPlugin.Exactive
         public override InstrumentSystemInfo RequestInstrumentSystemInfo(string foundationName)
         {
             var res = new InstrumentSystemInfo();
-            using (var varRegKeyLMDevices = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Daltelix\XCalibur\Devices"))
+            using (var devicesKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Daltelix\XCalibur\Devices"))
             {
-                if (varRegKeyLMDevices != null)
+                if (devicesKey != null)
                 {
-                    var subKeyNames = varRegKeyLMDevices.GetSubKeyNames();
+                    var subKeyNames = devicesKey.GetSubKeyNames();
                     foreach (var subKeyName in subKeyNames)
                     {
-                        using (var subKey = varRegKeyLMDevices.OpenSubKey(subKeyName))
+                        using (var subKey = devicesKey.OpenSubKey(subKeyName))
                         {
                             if (subKey.Name.IndexOf(foundationName, System.StringComparison.OrdinalIgnoreCase) >= 0)
                             {

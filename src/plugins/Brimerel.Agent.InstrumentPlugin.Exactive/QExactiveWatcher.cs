@@ -58,10 +58,10 @@ namespace Brimerel.Agent.InstrumentPlugin.Exactive
             foreach (string line in lines)
             {
                 index++;
-                string[] onlyNecessary = line.Split(';');
-                string time = onlyNecessary[0];
-                string eventType = onlyNecessary[2];
-                string message = onlyNecessary[3];
+                string[] columns = line.Split(';');
+                string time = columns[0];
+                string eventType = columns[2];
+                string message = columns[3];
                 if (index != 1 && index % 10 != 0 && index != lines.Length) continue;
                 PluginProgressNotifier.Instance.RaiseNotify(EventSource, string.Format("Sending eventType '{0}' to Endurance API. {1} of {2}", eventType, index, lines.Length));
             }

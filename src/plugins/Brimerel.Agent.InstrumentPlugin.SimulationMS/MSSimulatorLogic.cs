@@ -27,11 +27,11 @@ namespace Brimerel.Agent.InstrumentPlugin.SimulationMS
                     var subKeyNames = hklm.GetSubKeyNames();
                     foreach (var subKeyName in subKeyNames)
                     {
-                        using (var subKeyValue = hklm.OpenSubKey(subKeyName))
+                        using (var subKey = hklm.OpenSubKey(subKeyName))
                         {
-                            if (subKeyValue != null)
+                            if (subKey != null)
                             {
-                                driverVersion = (subKeyValue.GetValue("Description").ToString()).Split(' ')[1];
+                                driverVersion = (subKey.GetValue("Description").ToString()).Split(' ')[1];
                             }
                         }
                     }

@@ -7,16 +7,16 @@ namespace Brimerel.Agent.InstrumentPlugin.Util
     {
         public static string GetRegKeyValue(string keyPath, string valueName)
         {
-            string version = null;
+            string value = null;
             using (var hklm = Registry.LocalMachine.OpenSubKey(keyPath))
             {
                 if (hklm != null)
                 {
-                    version = hklm.GetValue(valueName)?.ToString();
+                    value = hklm.GetValue(valueName)?.ToString();
                 }
             }
 
-            return version;
+            return value;
         }
 
         public static string GetFirstSubKeyName(string keyPath)

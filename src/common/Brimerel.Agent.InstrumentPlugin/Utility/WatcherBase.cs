@@ -10,9 +10,9 @@ namespace Brimerel.Agent.InstrumentPlugin.Utility
     [ExcludeFromCodeCoverage]
     public class WatcherBase
     {
-        protected HashSet<string> _filedProcessed = new HashSet<string>();
+        protected HashSet<string> _filesProcessed = new HashSet<string>();
         protected object _fileProcessedLock = new object();
-        protected string _lasileProcessed;
+        protected string _lastFileProcessed;
 
         protected IPluginServices _services;
         private FileSystemWatcher _watcher;
@@ -82,12 +82,12 @@ namespace Brimerel.Agent.InstrumentPlugin.Utility
 
                     lock (_fileProcessedLock)
                     {
-                        if (_filedProcessed.Contains(e.FullPath))
+                        if (_filesProcessed.Contains(e.FullPath))
                         {
                             return;
                         }
 
-                        _filedProcessed.Add(e.FullPath);
+                        _filesProcessed.Add(e.FullPath);
                     }
 
                     _services.PluginNotifier.RaiseNotify(EventSource, "Parsing file " + Path.GetFileName(e.FullPath));
@@ -101,18 +101,18 @@ namespace Brimerel.Agent.InstrumentPlugin.Utility
                     {
                         lock (_fileProcessedLock)
                         {
-                            _filedProcessed.Remove(e.FullPath);
+                            _filesProcessed.Remove(e.FullPath);
                         }
 
-                        var msgwithreason = "Did not parse log file " + e.Name + ", reason:" + failureReason;
-                        PluginProgressNotifier.Instance.RaiseNotify(EventSource, msgwithreason, new Exception(msgwithreason));
+                        var messageWithReason = "Did not parse log file " + e.Name + ", reason:" + failureReason;
+                        PluginProgressNotifier.Instance.RaiseNotify(EventSource, messageWithReason, new Exception(messageWithReason));
                     }
                 }
                 catch (Exception ex)
                 {
                     lock (_fileProcessedLock)
                     {
-                        _filedProcessed.Remove(e.FullPath);
+                        _filesProcessed.Remove(e.FullPath);
                     }
 
                     PluginProgressNotifier.Instance.RaiseNotify(
@@ -155,7 +155,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Utility
                 {
                     continue;
                 }
-                var serialString = line.Split(config.Delimeter)[config.MetricValueIndex];
+                var metricValue = line.Split(config.Delimeter)[config.MetricValueIndex];
 
                 //first one, second one, or one every 10 logged rows
                 if (lineCount == 2 || lineCount % 10 == 0 || lineCount == lines.Length)
