@@ -58,8 +58,7 @@ namespace Brimerel.Agent.InstrumentPlugin.ApplicationPlugins.TraceFinder
             AppRunState state = new AppRunState();
             try
             {
-                Process[] cdmProcesses2 = Process.GetProcessesByName("TraceFinder");
-                state.IsRunning = cdmProcesses2.Length > 0 ? true : false;
+                state.IsRunning = Process.GetProcessesByName("TraceFinder").Length > 0;
             }
             catch (Exception ex)
             {

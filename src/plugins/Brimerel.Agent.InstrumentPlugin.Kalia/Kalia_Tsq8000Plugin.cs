@@ -59,7 +59,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Kalia
             var res = new TuneInfo();
 
             var tunePath = @"C:\Users\Public\Documents\" + (isTsq8 ? @"BrimerelTSQ8\TuneResults" : @"BrimerelISQ\TuneResults");
-            var tuneFileExt = (isTsq8 ? ".tsq8tuneres" : ".isqtuneres");
+            var tuneFileExt = isTsq8 ? ".tsq8tuneres" : ".isqtuneres";
 
             var tuneDir = new DirectoryInfo(tunePath);
             if (!tuneDir.Exists)

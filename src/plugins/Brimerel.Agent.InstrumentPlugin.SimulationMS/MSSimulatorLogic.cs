@@ -31,7 +31,7 @@ namespace Brimerel.Agent.InstrumentPlugin.SimulationMS
                         {
                             if (subKey != null)
                             {
-                                driverVersion = (subKey.GetValue("Description").ToString()).Split(' ')[1];
+                                driverVersion = subKey.GetValue("Description").ToString().Split(' ')[1];
                             }
                         }
                     }

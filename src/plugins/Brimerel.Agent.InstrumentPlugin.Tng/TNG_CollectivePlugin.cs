@@ -80,8 +80,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Tng
                 return null;
             }
 
-            systemInfo = _tngDbMonitor.GetInstrumentVersionMetadata();
-            return systemInfo;
+            return _tngDbMonitor.GetInstrumentVersionMetadata();
         }
     }
 }

@@ -17,8 +17,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Utility
                 return null;
             }
 
-            var parser = Parsers.FirstOrDefault(m => fileName.EndsWith(m.FileExtension, StringComparison.OrdinalIgnoreCase));
-            return parser;
+            return Parsers.FirstOrDefault(m => fileName.EndsWith(m.FileExtension, StringComparison.OrdinalIgnoreCase));
         }
     }
 

@@ -29,7 +29,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Utility
             _services = services;
             _services.PluginNotifier.RaiseNotify(EventSource, "Starting " + EventSource + " watcher",null, WatchDirectory, "open");
 #pragma warning disable 4014
-            Task.Factory.StartNew((() =>
+            Task.Factory.StartNew(() =>
             {
                 try
                 {
@@ -53,7 +53,7 @@ namespace Brimerel.Agent.InstrumentPlugin.Utility
                 {
                     PluginProgressNotifier.Instance.RaiseNotify(EventSource, ex.Message, ex);
                 }
-            }));
+            });
 #pragma warning restore 4014
         }
 
